@@ -183,6 +183,10 @@ public class ModifyScript : MonoBehaviour
                 typeCounter = -1;
                 break;
         }
+
+        SetSuspension();
+        PlayerPrefs.SetString("suspension", carDriveType.ToString());
+        PlayerPrefs.Save();
     }
 
     void SetSuspensionDistance(float v)
