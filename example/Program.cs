@@ -90,7 +90,7 @@ static class Program
 			return false;
 		}
 		var component = Player.Find(target[0]) is GameObject go && go.activeInHierarchy
-			? go.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod(target[1]) != null)
+			? go.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethods().Any(m => m.Name == target[1]))
 			: Player.Live().SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(c => c.GetType().Name == target[0]);
 		var method = component?.GetType().GetMethods().FirstOrDefault(m => m.Name == target[1] && m.GetParameters().Length >= word.Length - 1);
 		if (method == null)
@@ -98,7 +98,8 @@ static class Program
 			Console.WriteLine("nothing active answers " + word[0]);
 			return false;
 		}
-		method.Invoke(component, method.GetParameters().Select((p, i) => i + 1 < word.Length ? Value(word[i + 1], p.ParameterType) : p.DefaultValue).ToArray());
+		method.Invoke(component, method.GetParameters().Select((p, i) => i + 1 < word.Length ? Value(word[i + 1], p.ParameterType)
+			: p.HasDefaultValue ? p.DefaultValue : throw new FormatException(word[0] + " needs " + p.Name)).ToArray());
 		Run(FramesPerCommand);
 		return true;
 	}

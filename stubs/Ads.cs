@@ -145,7 +145,11 @@ namespace StartApp
 		}
 
 		/// <summary>Shows no exit ad, so the game handles the back key itself.</summary>
-		public static bool onBackPressed(string gameObjectName) => false;
+		public static bool onBackPressed(string gameObjectName)
+		{
+			Debug.Log("StartApp: back pressed, no exit ad");
+			return false;
+		}
 	}
 }
 
