@@ -85,11 +85,9 @@ public class RuleTests
 	public void TheTotalIsBankedOnlyAfterTheIdleSpell()
 	{
 		var prefs = Prefs(Bank(100));
-		var s = Run(prefs, "LoadLevel.LL drift", "GameManager.Gas 1", "wait 3", "GameManager.Steer 1", "wait 1", "GameManager.Steer 0", "wait 1.5");
+		var s = Run(prefs, "LoadLevel.LL drift", "GameManager.Gas 1", "wait 3", "GameManager.Steer 1", "wait 1", "GameManager.Steer 0", "wait 1.5", "wait 0.5");
 		Assert.Contains("MaxScore: \n", s[7]);
-		Assert.Contains("maxScore\t100\n", File.ReadAllText(prefs));
-		s = Run(prefs, "LoadLevel.LL drift", "GameManager.Gas 1", "wait 3", "GameManager.Steer 1", "wait 1", "GameManager.Steer 0", "wait 2");
-		Assert.Contains("MaxScore: Max Score: 100m. drift", s[7]);
+		Assert.Contains("MaxScore: Max Score: 100m. drift", s[8]);
 		Assert.Contains("maxScore\t100\n", File.ReadAllText(prefs));
 	}
 
