@@ -73,7 +73,7 @@ namespace UnityEngine
 			down.Clear();
 			foreach (var g in doomed.ToList()) Kill(g);
 			doomed.Clear();
-			if (pending >= 0) Load(pending);
+			if (pending >= 0 && !quit) Load(pending);
 		}
 
 		static List<MonoBehaviour> Behaviours() => Live().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();

@@ -105,7 +105,11 @@ public class JobTests
 	public void Job10_ExitAndEscapeEndTheProgram()
 	{
 		Assert.Equal(2, Run(Prefs(), "SelectCar.ExitGame", "SelectCar.ShowRewardedAd").Length);
-		Assert.Equal(2, Run(Prefs(), "key Escape", "SelectCar.ShowRewardedAd").Length);
+		var s = Run(Prefs(), "SelectCar.Play", "wait 2.5", "key Escape", "key Escape", "SelectCar.ShowRewardedAd");
+		Assert.Equal(5, s.Length);
+		Assert.Contains("== menu ==", s[3]);
+		Assert.Contains("== menu ==", s[4]);
+		Assert.DoesNotContain("== drift ==", s[4]);
 	}
 
 	[Fact]
