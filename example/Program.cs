@@ -56,33 +56,38 @@ static class Program
 			case "wait":
 				Run((int)Math.Round(float.Parse(arg) / frame));
 				return true;
+			case "show":
+				Show(Find(arg));
+				return false;
 			case "key":
 				Player.Press(Enum.Parse<KeyCode>(arg));
-				Run(FramesPerCommand);
-				return true;
+				break;
 			case "network":
 				Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
-				Run(FramesPerCommand);
-				return true;
+				break;
 			case "fps":
 				frame = 1 / float.Parse(arg);
-				Run(FramesPerCommand);
-				return true;
+				break;
 			case "wheel":
 				// The wheel's drag event hands its turn to GameManager.Steer, as the scene's event trigger does.
 				gameManager.direction.angle = float.Parse(arg);
 				gameManager.Steer(0);
-				Run(FramesPerCommand);
-				return true;
+				break;
 			case "collide":
 			case "leave":
 				foreach (var b in Find(arg).GetComponents<MonoBehaviour>()) Player.Send(b, word[0] == "collide" ? "OnCollisionEnter" : "OnCollisionExit");
-				Run(FramesPerCommand);
-				return true;
-			case "show":
-				Show(Find(arg));
-				return false;
+				break;
+			default:
+				if (!Call(word)) return false;
+				break;
 		}
+		Run(FramesPerCommand);
+		return true;
+	}
+
+	/// <summary>Calls Target.Method as a button or event would; false when nothing active answers.</summary>
+	static bool Call(string[] word)
+	{
 		var target = word[0].Split('.');
 		if (target.Length != 2)
 		{
@@ -100,7 +105,6 @@ static class Program
 		}
 		method.Invoke(component, method.GetParameters().Select((p, i) => i + 1 < word.Length ? Value(word[i + 1], p.ParameterType)
 			: p.HasDefaultValue ? p.DefaultValue : throw new FormatException(word[0] + " needs " + p.Name)).ToArray());
-		Run(FramesPerCommand);
 		return true;
 	}
 
