@@ -156,7 +156,7 @@ public class AdManager : MonoBehaviour
         Debug.Log("Admob Time");
         if (isInterstitialLoaded == true)
         {
-            if (isTest == false){ShowInterstitial();}
+            if (isTest == false){ShowInterstitial();} else {LoadLevel();}
             Debug.Log("ShowInterstitial();");
             return true;
         }
@@ -164,7 +164,7 @@ public class AdManager : MonoBehaviour
 
         if (isStartAppInterstitialLoaded == true)
         {
-            if (isTest == false){ShowStartApp();}
+            if (isTest == false){ShowStartApp();} else {LoadLevel();}
             Debug.Log("ShowStartApp();");
             return true;
         }
@@ -179,7 +179,7 @@ public class AdManager : MonoBehaviour
         Debug.Log("UnityADS Time");
         if (isUnityAdsLoaded == true)
         {
-            if (isTest == false){ShowAd(string.Empty, openlvlafterad);}
+            if (isTest == false){ShowAd(string.Empty, openlvlafterad);} else {LoadLevel();}
             Debug.Log("Unity Ads has showed");
             return true;
         }
@@ -187,7 +187,7 @@ public class AdManager : MonoBehaviour
 
         if (isStartAppInterstitialLoaded == true)
         {
-            if (isTest == false){ShowStartApp();}
+            if (isTest == false){ShowStartApp();} else {LoadLevel();}
             Debug.Log("ShowStartApp();");
             return true;
         }
@@ -251,7 +251,7 @@ public class AdManager : MonoBehaviour
         }
         else if (admobNunity == true)
         {
-            AdmobAndUnityAds(string.Empty);
+            AdmobAndUnityAds(string.Empty, circleCounter++);
         }
 
     }
@@ -292,6 +292,7 @@ public class AdManager : MonoBehaviour
                 break;
             case ShowResult.Failed:
                 Debug.Log("I swear this has never happened to me before");
+                LoadLevel();
                 break;
         }
     }

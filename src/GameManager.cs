@@ -154,6 +154,7 @@ public class GameManager : MonoBehaviour {
 
 	void ApplyControllerChange()
 	{
+		vehicleStandartInput.forwardInput = 0f;
 		if (autoGas) {
 			Debug.Log ("ben bastım");
 
@@ -165,6 +166,7 @@ public class GameManager : MonoBehaviour {
 			handbrakeButton.gameObject.SetActive (!autoGas);
 			rightButton.gameObject.SetActive (!autoGas);
 			right2Button.gameObject.SetActive (autoGas);
+			leftButton.gameObject.SetActive (autoGas);
 
 			direction.gameObject.SetActive (!autoGas);
 

@@ -44,7 +44,7 @@ public class LeaderboardManager : MonoBehaviour
 
         oldScore = Mathf.CeilToInt(PlayerPrefs.GetFloat("oldScore"));
         score = Mathf.CeilToInt(PlayerPrefs.GetFloat("maxScore"));
-        if (score > oldScore)
+        if (score > oldScore && connected)
         {
             oldScore = score;
             PlayerPrefs.SetFloat("oldScore", oldScore);

@@ -47,7 +47,7 @@ public class Modify : MonoBehaviour
     void LateUpdate()
     {
      
-            if (!selectCar.entered)
+            if (!selectCar.entered && car)
                 car.Reset();
        
     }
@@ -71,6 +71,8 @@ public class Modify : MonoBehaviour
             suspension = car.suspension;
             roof = car.roof;
         }
+        else
+            return;
         if (spoiler >= car.spoilers.Length)
             car.spoiler = 0;
         if (hood >= car.hoods.Length)

@@ -668,7 +668,7 @@ public class ModifyScript : MonoBehaviour
         {
             var newWheel = Instantiate(_wheels[wheel].gameObject, i.transform.position,
                 Quaternion.identity, i.transform);
-            newWheel.transform.rotation = new Quaternion(0, 0, 0, 0);
+            newWheel.transform.rotation = Quaternion.identity;
 
             if (resetWheelSizes)
             {
@@ -700,7 +700,7 @@ public class ModifyScript : MonoBehaviour
             {
                 var wheel = Instantiate(_wheels[w].gameObject, i.transform.position,
                     Quaternion.identity, i.transform);
-                wheel.transform.rotation = new Quaternion(0, 0, 0, 0);
+                wheel.transform.rotation = Quaternion.identity;
 
                 if (resetWheelSizes)
                 {

@@ -222,7 +222,7 @@ public class SelectCar : MonoBehaviour
 
                 if (resetScoreList)
                 {
-                    scoreList[i] = artisMik + (artisMik / counter);
+                    scoreList[i] = artisMik + (artisMik / i);
                 }
             }
         }
@@ -256,7 +256,7 @@ public class SelectCar : MonoBehaviour
     {
         for (int i = 1; i < scoreList.Length; i++)
         {
-            _Control = scoreList[i] == 0 ? true : false;
+            _Control = scoreList[i] == 0 && !PlayerPrefs.HasKey(carList[i].name) ? true : false;
 
             if (!_Control)
             {
@@ -333,6 +333,9 @@ public class SelectCar : MonoBehaviour
         }
 
         activeCar = carList[v];
+        vehicleRandomInput = null;
+        vehicleController = null;
+        vehicleStandartInput = null;
 
         if (!dontCreateCar)
         {

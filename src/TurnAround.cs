@@ -14,7 +14,7 @@ public class TurnAround : MonoBehaviour
     {
         if (!point)
         {
-            point = GameObject.FindGameObjectWithTag("Car").transform;
+            point = GameObject.FindGameObjectWithTag("Car")?.transform;
         }
         if (point)
         {

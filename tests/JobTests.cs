@@ -33,10 +33,14 @@ public class JobTests
 	[Fact]
 	public void Job03_BuyACar()
 	{
-		var s = Run(Prefs(Bank(800)), "Modify.Ileri", "SelectCar.UnLockCar");
-		Assert.Contains("BANK: 300 ₺", s[2]);
+		var prefs = Prefs(Bank(1800));
+		var s = Run(prefs, "Modify.Ileri", "SelectCar.UnLockCar", "Modify.Ileri", "SelectCar.UnLockCar");
+		Assert.Contains("BANK: 1,300 ₺", s[2]);
 		Assert.Contains("Play", Shown(s[2]));
 		Assert.DoesNotContain("Lock", Shown(s[2]));
+		Assert.Contains("BANK: 300 ₺", s[4]);
+		// With every car bought, the next start keeps them all unlocked.
+		Assert.Contains("Play", Shown(Run(prefs)[0]));
 	}
 
 	[Fact]

@@ -95,13 +95,14 @@ public class RuleTests
 	public void ControllerModes()
 	{
 		var s = Run(Prefs(), "LoadLevel.LL drift", "GameManager.ChangeController 1", "show Car0", "GameManager.ChangeController 2",
-			"wheel 90", "GameManager.Steer 1", "show Car0", "GameManager.ChangeController 7", "GameManager.ChangeController 0");
+			"wheel 90", "GameManager.Steer 1", "show Car0", "GameManager.ChangeController 7", "GameManager.ChangeController 1", "GameManager.ChangeController 0");
 		Assert.Equal(new[] { "Left", "Right2" }, Shown(s[2]));
 		Assert.Contains("throttleInput 1", s[3]);
 		Assert.Equal(new[] { "" }, Shown(s[4]));
-		Assert.Contains("steerInput -0.5", s[7]);
+		Assert.Contains("steerInput -0.5, throttleInput 0,", s[7]);
 		Assert.Equal(new[] { "" }, Shown(s[8]));
-		Assert.Equal(new[] { "Gas", "Brake", "Right", "Left", "HandBrake" }, Shown(s[9]));
+		Assert.Equal(new[] { "Left", "Right2" }, Shown(s[9]));
+		Assert.Equal(new[] { "Gas", "Brake", "Right", "Left", "HandBrake" }, Shown(s[10]));
 	}
 
 	[Fact]
@@ -156,7 +157,7 @@ public class RuleTests
 		var s = Run(Prefs(Bank(300)), "network off", "LoadLevel.LL menu", "LeaderboardManager.ShowLeaderboard", "LeaderboardManager.SubmitScores",
 			"network on", "LoadLevel.LL menu", "LeaderboardManager.SubmitScores", "SelectCar.ShowRewardedAd", "LeaderboardManager.SubmitScores");
 		Assert.DoesNotContain("Play Games", s[3] + s[4]);
-		Assert.DoesNotContain("submitted", s[7]);
+		Assert.Contains("score 300 submitted", s[7]);
 		Assert.Contains("score 10300 submitted", s[9]);
 	}
 
