@@ -49,9 +49,7 @@ public class LeaderboardManager : MonoBehaviour
             oldScore = score;
             PlayerPrefs.SetFloat("oldScore", oldScore);
             PlayerPrefs.Save();
-            if (connected) {
             	GooglePlayManager.Instance.SubmitScore ("leaderboard_drift_kings", score);
-        	}
         }
     }
 
