@@ -93,9 +93,7 @@ public class GameManager : MonoBehaviour {
 	private void Awake()
 	{
 		// An unset key yields 0, and the index must fall within cars.
-		int a = PlayerPrefs.GetInt("ChoseCarInt");
-
-		activeVehicle = Instantiate(cars[a], spawnPoint.position, spawnPoint.rotation) as VehicleController;
+		activeVehicle = Instantiate(cars[PlayerPrefs.GetInt("ChoseCarInt")], spawnPoint.position, spawnPoint.rotation);
 
 		// This replaces slot 0, so vehicleManager.vehicles needs at least one element.
 		vehicleManager.vehicles [0] = activeVehicle;
@@ -286,7 +284,7 @@ public class GameManager : MonoBehaviour {
 
 			totalScoreText.color = Color.yellow;
 			// Only slip above 18 scores: slip 25 adds 7 per frame, while slip 10 adds 0.
-			score = vehicleTelemetry.GetCombinedTireSlip () > 1 ? vehicleTelemetry.GetCombinedTireSlip () > 18 ? vehicleTelemetry.GetCombinedTireSlip () - 18f : vehicleTelemetry.GetCombinedTireSlip() - vehicleTelemetry.GetCombinedTireSlip():0;
+			score = vehicleTelemetry.GetCombinedTireSlip () > 18 ? vehicleTelemetry.GetCombinedTireSlip () - 18f : 0;
 			// Scoring is skipped on frames where steerAngle is exactly 15.
 			if (vehicleTelemetry.target.steerAngle != 15) {
 				driftScoreText.text = "Drift Score: " + score.ToString ("n0");

@@ -237,8 +237,8 @@ public class Modify : MonoBehaviour
     public void WhatIsChange(GameObject name)
     {
         
-        currentPartName = name.name.ToString().ToLower();
-        switch (name.gameObject.name)
+        currentPartName = name.name.ToLower();
+        switch (name.name)
         {
             case "CAR":
                 isCarChange = true;
@@ -488,12 +488,12 @@ public class Modify : MonoBehaviour
         {
         
             maxScore = PlayerPrefs.GetFloat("maxScore", 0);
-            prefString = (currentPartName + currentPart);
+            prefString = currentPartName + currentPart;
             currentPartF = car.GetPref(prefString);
             if (currentPartF == 0 && currentPart > 0)
             {
                 lockTexture.SetActive(true);
-                lockText.text = ((artisMik * (currentPart)).ToString("n0") + " ₺");
+                lockText.text = (artisMik * currentPart).ToString("n0") + " ₺";
                 buy.SetActive(true);
                 selectCar.girilsinmi2 = false;
                 homeButton.SetActive(false);
@@ -514,7 +514,7 @@ public class Modify : MonoBehaviour
     public void UnLockCar()
     {
         maxScore = PlayerPrefs.GetFloat("maxScore", 0);
-        var decrease = artisMik * (currentPart);
+        var decrease = artisMik * currentPart;
         if (decrease <= maxScore)
         {
             PlayerPrefs.SetFloat("maxScore", maxScore - decrease);

@@ -183,12 +183,12 @@ public class SelectCar : MonoBehaviour
     {
 
         maxScore = PlayerPrefs.GetFloat("maxScore");
-        cashLabel.text = ("BANK: " + Mathf.CeilToInt(maxScore).ToString("n0") + " ₺");
+        cashLabel.text = "BANK: " + Mathf.CeilToInt(maxScore).ToString("n0") + " ₺";
 
         if (scoreList[counter] != 0)
         {
             lockTexture.SetActive(true);
-            lockText.text = (scoreList[counter].ToString("n0"));
+            lockText.text = scoreList[counter].ToString("n0");
             girilsinmi = false;
             buy.SetActive(true);
         }
@@ -209,7 +209,7 @@ public class SelectCar : MonoBehaviour
         {
             if (artir)
             {
-                resetScoreList = ((scoreList[i] < artisMik * i || scoreList[i] > artisMik * i) && scoreList[i] != 0) ? true : false;
+                resetScoreList = (scoreList[i] < artisMik * i || scoreList[i] > artisMik * i) && scoreList[i] != 0;
 
                 if (resetScoreList)
                 {
@@ -218,7 +218,7 @@ public class SelectCar : MonoBehaviour
             }
             else
             {
-                resetScoreList = (scoreList[i] > artisMik && scoreList[i] != 0) ? true : false;
+                resetScoreList = scoreList[i] > artisMik && scoreList[i] != 0;
 
                 if (resetScoreList)
                 {
@@ -236,9 +236,7 @@ public class SelectCar : MonoBehaviour
     {
         for (int i = 0; i < scoreList.Length; i++)
         {
-            string carListIntName = carList[i].name;
-            float scoreListFloat = scoreList[i];
-            PlayerPrefs.SetFloat(carListIntName, scoreListFloat);
+            PlayerPrefs.SetFloat(carList[i].name, scoreList[i]);
             PlayerPrefs.Save();
         }
     }
@@ -247,8 +245,7 @@ public class SelectCar : MonoBehaviour
     {
         for (int i = 0; i < scoreList.Length; i++)
         {
-            string carListIntName = carList[i].name;
-            scoreList[i] = PlayerPrefs.GetFloat(carListIntName);
+            scoreList[i] = PlayerPrefs.GetFloat(carList[i].name);
         }
     }
 
@@ -256,7 +253,7 @@ public class SelectCar : MonoBehaviour
     {
         for (int i = 1; i < scoreList.Length; i++)
         {
-            _Control = scoreList[i] == 0 && !PlayerPrefs.HasKey(carList[i].name) ? true : false;
+            _Control = scoreList[i] == 0 && !PlayerPrefs.HasKey(carList[i].name);
 
             if (!_Control)
             {

@@ -195,8 +195,7 @@ public class ShowFPS : MonoBehaviour
             }
             // The frame rate is rounded to a whole number and comes first: 59.6 shows as 60FPS,
             // followed by the quality level name in brackets.
-            string text = string.Format("{1}FPS ({0})", QualitySettings.names[QualitySettings.GetQualityLevel()], fps.ToString("n0"));
-            fpsText.text = text;
+            fpsText.text = string.Format("{1}FPS ({0})", QualitySettings.names[QualitySettings.GetQualityLevel()], fps.ToString("n0"));
         }
         
     }

@@ -12,7 +12,7 @@ public class SpawnVehicles : MonoBehaviour {
     {
 		// The choosen value must index into vehicles, and manager.vehicles needs at least one
 		// slot.
-		activeCar = Instantiate(vehicles[choosen], spawnPoint.transform.position, spawnPoint.transform.rotation) as EVP.VehicleController;
+		activeCar = Instantiate(vehicles[choosen], spawnPoint.transform.position, spawnPoint.transform.rotation);
 		manager.vehicles[0] = activeCar;
 	}
 
