@@ -106,8 +106,8 @@ public class GameManager : MonoBehaviour {
 
 	public void ActiveAICars(bool v)
 	{
-		foreach (var s in aiCarsHolder) {
-			s.SetActive (v);
+		foreach (var aiCar in aiCarsHolder) {
+			aiCar.SetActive (v);
 		}
 	}
 
@@ -253,12 +253,12 @@ public class GameManager : MonoBehaviour {
 		// The counter is used before it wraps, so presses give 10, 20, 30, then 10 again. Setting
 		// min and max equal pins the orbit distance.
 		zoomCounter += 1;
-		float number = 10f * zoomCounter;
+		float distance = 10f * zoomCounter;
 
-		vehicleViewConfig.viewDistance = number;
-		vehicleCamera.mouseOrbit.distance = number;
-		vehicleCamera.mouseOrbit.maxDistance = number;
-		vehicleCamera.mouseOrbit.minDistance = number;
+		vehicleViewConfig.viewDistance = distance;
+		vehicleCamera.mouseOrbit.distance = distance;
+		vehicleCamera.mouseOrbit.maxDistance = distance;
+		vehicleCamera.mouseOrbit.minDistance = distance;
 			
 		if (zoomCounter>2) {
 			zoomCounter = 0;

@@ -33,7 +33,6 @@ public class Modify : MonoBehaviour
     private string prefString;
     private int spoiler, hood, front, rear, side, wheel, decal, exhaust, suspension,roof;
     private float maxScore;
-     static Dictionary<string, int> ae;
     void Start()
     {
         isCarChange = true;
@@ -234,11 +233,11 @@ public class Modify : MonoBehaviour
         cam.transform.position = currentPoint.position;
         cam.transform.rotation = currentPoint.rotation;
     }
-    public void WhatIsChange(GameObject name)
+    public void WhatIsChange(GameObject part)
     {
         
-        currentPartName = name.name.ToLower();
-        switch (name.name)
+        currentPartName = part.name.ToLower();
+        switch (part.name)
         {
             case "CAR":
                 isCarChange = true;

@@ -663,7 +663,7 @@ public class ModifyScript : MonoBehaviour
             }
         }
 
-        var oldscore = 0;
+        var index = 0;
         foreach (var i in pivots)
         {
             var newWheel = Instantiate(_wheels[wheel].gameObject, i.transform.position,
@@ -675,9 +675,9 @@ public class ModifyScript : MonoBehaviour
                 newWheel.transform.localScale = new Vector3(1, 1, 1);
             }
 
-            wheel_objects[oldscore] = newWheel;
+            wheel_objects[index] = newWheel;
 
-            oldscore++;
+            index++;
         }
 
         SetSuspension();
@@ -695,21 +695,21 @@ public class ModifyScript : MonoBehaviour
                 }
             }
 
-            var oldscore = 0;
+            var index = 0;
             foreach (var i in pivots)
             {
-                var wheel = Instantiate(_wheels[w].gameObject, i.transform.position,
+                var newWheel = Instantiate(_wheels[w].gameObject, i.transform.position,
                     Quaternion.identity, i.transform);
-                wheel.transform.rotation = Quaternion.identity;
+                newWheel.transform.rotation = Quaternion.identity;
 
                 if (resetWheelSizes)
                 {
-                    wheel.transform.localScale = new Vector3(1, 1, 1);
+                    newWheel.transform.localScale = new Vector3(1, 1, 1);
                 }
 
-                wheel_objects[oldscore] = wheel;
+                wheel_objects[index] = newWheel;
 
-                oldscore++;
+                index++;
             }
 
             old_wheel = w;

@@ -201,7 +201,7 @@ public class SelectCar : MonoBehaviour
         }
     }
 
-    bool _Control;
+    bool firstStart;
 
     public void CheckScoreList()
     {
@@ -253,15 +253,15 @@ public class SelectCar : MonoBehaviour
     {
         for (int i = 1; i < scoreList.Length; i++)
         {
-            _Control = scoreList[i] == 0 && !PlayerPrefs.HasKey(carList[i].name);
+            firstStart = scoreList[i] == 0 && !PlayerPrefs.HasKey(carList[i].name);
 
-            if (!_Control)
+            if (!firstStart)
             {
                 i = scoreList.Length;
             }
         }
 
-        if (_Control)
+        if (firstStart)
         {
             for (int i = 1; i < scoreList.Length; i++)
             {
@@ -349,9 +349,9 @@ public class SelectCar : MonoBehaviour
 
     public void DisableAllCars()
     {
-        foreach (var i in carList)
+        foreach (var car in carList)
         {
-            i.SetActive(false);
+            car.SetActive(false);
         }
     }
 }
