@@ -672,7 +672,7 @@ public class ModifyScript : MonoBehaviour
 
             if (resetWheelSizes)
             {
-                newWheel.transform.localScale = new Vector3(1, 1, 1);
+                newWheel.transform.localScale = Vector3.one;
             }
 
             wheel_objects[index] = newWheel;
@@ -704,7 +704,7 @@ public class ModifyScript : MonoBehaviour
 
                 if (resetWheelSizes)
                 {
-                    newWheel.transform.localScale = new Vector3(1, 1, 1);
+                    newWheel.transform.localScale = Vector3.one;
                 }
 
                 wheel_objects[index] = newWheel;

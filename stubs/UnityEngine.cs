@@ -280,6 +280,7 @@ namespace UnityEngine
 		}
 
 		public static Vector3 up => new Vector3(0, 1, 0);
+		public static Vector3 one => new Vector3(1, 1, 1);
 		public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
