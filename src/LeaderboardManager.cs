@@ -49,7 +49,7 @@ public class LeaderboardManager : MonoBehaviour
             oldScore = score;
             PlayerPrefs.SetFloat("oldScore", oldScore);
             PlayerPrefs.Save();
-            	GooglePlayManager.Instance.SubmitScore ("leaderboard_drift_kings", score);
+            GooglePlayManager.Instance.SubmitScore ("leaderboard_drift_kings", score);
         }
     }
 
